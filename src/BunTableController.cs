@@ -382,10 +382,10 @@ public class BunTableController : MonoBehaviour {
             for (int j = 0; j < normalGridRowCount; j++) {
                 GameObject go = this.CreateNewBunWithGridXY(i, j);
                 SpriteBun bun = go.GetComponent<SpriteBun>();
-                bun.Type = gameLogic.GameGrid[i, j].Type;
-                bun.Status = BunState.Born;
                 bun.Col = i;
                 bun.Row = j;
+                bun.Type = gameLogic.GameGrid[i, j].Type;
+                bun.Status = BunState.Born;
                 gameLogic.GameGrid[i, j].Bun = (SpriteBun)bun;
                 gameLogic.GameGrid[i, j].Bun.transform.localScale = normalScaleVector3;
 

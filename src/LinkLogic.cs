@@ -116,7 +116,7 @@ public class LinkLogic
 			// This corner shares p1's column and p2's row, and can only be used when it is empty.
 			GridCell gc = board [p1.Bun.Col + 1, p2.Bun.Row + 1];
 
-			if (gc.Bun == null || gc.Type.Set == BunSet.None) {
+			if (gc.Bun == null || gc.Type.Set == BunType.Empty) {
 				List<Vector3> tem2 = linkDirect (p1, gc);
 				List<Vector3> tem3 = linkDirect (gc, p2);
 				if (tem2 != null && tem3 != null) {
@@ -133,7 +133,7 @@ public class LinkLogic
 			// This corner shares p2's column and p1's row.
 			gc = board [p2.Bun.Col + 1, p1.Bun.Row + 1];
 
-			if (gc.Bun == null || gc.Type.Set == BunSet.None) {
+			if (gc.Bun == null || gc.Type.Set == BunType.Empty) {
 				List<Vector3> tem2 = linkDirect (p1, gc);
 				List<Vector3> tem3 = linkDirect (gc, p2);
 				if (tem2 != null && tem3 != null) {
@@ -221,7 +221,7 @@ public class LinkLogic
 			bool linkable = true;
 			if (getGridCellRowId (p1) < getGridCellRowId (p2)) {
 				for (int i = min + 1; i < max; i++) {
-					if (board [getGridCellColId (p1), i].Bun != null && board [getGridCellColId (p1), i].Bun.Type.Set != BunSet.None) {
+					if (board [getGridCellColId (p1), i].Bun != null && board [getGridCellColId (p1), i].Bun.Type.Set != BunType.Empty) {
 						linkable = false;
 						break;
 					}
@@ -229,7 +229,7 @@ public class LinkLogic
 				}
 			} else {
 				for (int i = max - 1; i > min; i--) {
-					if (board [getGridCellColId (p1), i].Bun != null && board [getGridCellColId (p1), i].Bun.Type.Set != BunSet.None) {
+					if (board [getGridCellColId (p1), i].Bun != null && board [getGridCellColId (p1), i].Bun.Type.Set != BunType.Empty) {
 						linkable = false;
 						break;
 					}
@@ -251,7 +251,7 @@ public class LinkLogic
 			bool linkable = true;
 			if (getGridCellColId (p1) < getGridCellColId (p2)) {
 				for (int i = min + 1; i < max; i++) {
-					if (board [i, getGridCellRowId (p1)].Bun != null && board [i, getGridCellRowId (p1)].Bun.Type.Set != BunSet.None) {
+					if (board [i, getGridCellRowId (p1)].Bun != null && board [i, getGridCellRowId (p1)].Bun.Type.Set != BunType.Empty) {
 						linkable = false;
 						break;
 					}
@@ -259,7 +259,7 @@ public class LinkLogic
 				}
 			} else {
 				for (int i = max - 1; i > min; i--) {
-					if (board [i, getGridCellRowId(p1)].Bun != null && board [i, getGridCellRowId(p1)].Bun.Type.Set != BunSet.None) {
+					if (board [i, getGridCellRowId(p1)].Bun != null && board [i, getGridCellRowId(p1)].Bun.Type.Set != BunType.Empty) {
 						linkable = false;
 						break;
 					}
@@ -286,14 +286,14 @@ public class LinkLogic
 		l.Clear ();
 
 		for (int i = p.Bun.Col + 1 + 1; i < Col; i++) {
-			if (board [i, p.Bun.Row + 1].Bun != null && board [i, p.Bun.Row + 1].Bun.Type.Set != BunSet.None) {
+			if (board [i, p.Bun.Row + 1].Bun != null && board [i, p.Bun.Row + 1].Bun.Type.Set != BunType.Empty) {
 				break;
 			}
 			l.Add (board [i, p.Bun.Row + 1]);
 		}
 
 		for (int i = p.Bun.Col + 1 - 1; i >= 0; i--) {
-			if (board [i, p.Bun.Row + 1].Bun != null && board [i, p.Bun.Row + 1].Bun.Type.Set != BunSet.None) {
+			if (board [i, p.Bun.Row + 1].Bun != null && board [i, p.Bun.Row + 1].Bun.Type.Set != BunType.Empty) {
 				break;
 			}
 			l.Add (board [i, p.Bun.Row + 1]);
@@ -305,14 +305,14 @@ public class LinkLogic
 		l.Clear ();
 
 		for (int i = p.Bun.Row + 1 + 1; i < Row; i++) {
-			if (board [p.Bun.Col + 1, i].Bun != null && board [p.Bun.Col + 1, i].Bun.Type.Set != BunSet.None) {
+			if (board [p.Bun.Col + 1, i].Bun != null && board [p.Bun.Col + 1, i].Bun.Type.Set != BunType.Empty) {
 				break;
 			}
 			l.Add (board [p.Bun.Col + 1, i]);
 		}
 
 		for (int i = p.Bun.Row + 1 - 1; i >= 0; i--) {
-			if (board [p.Bun.Col + 1, i].Bun != null && board [p.Bun.Col + 1, i].Bun.Type.Set != BunSet.None) {
+			if (board [p.Bun.Col + 1, i].Bun != null && board [p.Bun.Col + 1, i].Bun.Type.Set != BunType.Empty) {
 				break;
 			}
 			l.Add (board [p.Bun.Col + 1, i]);

@@ -1,0 +1,7 @@
+/// <summary>
+/// 方块组别.
+/// </summary>
+public enum CellGroupType
+{
+	None
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 选择的关卡.
+/// </summary>
+public class ChooseLevel
+{
+	public static int SubLevel = 0;
+}

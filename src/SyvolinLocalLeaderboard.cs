@@ -1,0 +1,6 @@
+/// <summary>
+/// 本地排行榜.
+/// </summary>
+public class SyvolinLocalLeaderboard
+{
+}
