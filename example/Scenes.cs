@@ -233,36 +233,6 @@ public static class Scenes
 		NewCamera("Camera-UIRoot3D-Front", Vector3.zero);
 		Camera uiCamera = NewCamera("Camera-NGUI", Vector3.zero);
 
-		GameObject level = Obj("GameLevel");
-		GameLevelController game = Add<GameLevelController>(level);
-		game.gameCamera2D = gameCamera;
-		game.normalBoardBottomPos = 100;
-		game.shadeBackGround = Sprite<UISprite>("Shade", level, "shade");
-
-		// The board and its prefabs.
-		GameObject table = Obj("BunTable");
-		BunTableController board = Add<BunTableController>(table);
-		Audio(table, "game_music");
-		GameObject bun = Obj("Bun", null, false);
-		Add<SpriteBun>(bun);
-		Add<tk2dSprite>(bun);
-		board.bunPrefab = bun;
-		GameObject frame = Obj("BunFrame", null, false);
-		Add<SpriteBunFrame>(frame);
-		Add<tk2dSprite>(frame);
-		board.bunFramePrefab = frame;
-		GameObject corner = Obj("BunCorner", null, false);
-		Add<tk2dSprite>(corner);
-		Add<Renderer>(corner);
-		board.bunCorner = corner;
-		board.effectTypeA = Obj("EffectTypeA", null, false);
-		foreach (FieldInfo f in typeof(BunTableController).GetFields()) {
-			if (f.FieldType == typeof(AudioClip)) {
-				f.SetValue(board, new AudioClip(f.Name.Replace("audioClip", "").ToLower()));
-			}
-		}
-		Add<GuiDrag>(Obj("Input"));
-
 		// The top bar: score, steps, targets, floating labels, pets and fog.
 		GameObject hud = Obj("HUD");
 		Add<UIAnchor>(hud).uiCamera = uiCamera;
@@ -270,7 +240,7 @@ public static class Scenes
 		Label("LabelScoreTitle", hud, "Score");
 		user.labelScore = Label("LabelScore", hud);
 		user.labelStep = Label("LabelStep", hud);
-		user.targetBar = Obj("TargetBar", hud, false);
+		user.targetBar = Obj("TargetBar", hud);
 		user.targetIcons = new BunIconController[2];
 		for (int i = 0; i < 2; i++) {
 			GameObject icon = Obj("TargetIcon" + (i + 1), user.targetBar);
@@ -304,6 +274,36 @@ public static class Scenes
 		Add<BubbleAutoDestroyScript>(bubbles);
 		Add<AutoDelayDestroy>(Obj("Bubble1", bubbles));
 		Add<AutoDelayDestroy>(Obj("Bubble2", bubbles));
+
+		GameObject level = Obj("GameLevel");
+		GameLevelController game = Add<GameLevelController>(level);
+		game.gameCamera2D = gameCamera;
+		game.normalBoardBottomPos = 100;
+		game.shadeBackGround = Sprite<UISprite>("Shade", level, "shade");
+
+		// The board and its prefabs.
+		GameObject table = Obj("BunTable");
+		BunTableController board = Add<BunTableController>(table);
+		Audio(table, "game_music");
+		GameObject bun = Obj("Bun", null, false);
+		Add<SpriteBun>(bun);
+		Add<tk2dSprite>(bun);
+		board.bunPrefab = bun;
+		GameObject frame = Obj("BunFrame", null, false);
+		Add<SpriteBunFrame>(frame);
+		Add<tk2dSprite>(frame);
+		board.bunFramePrefab = frame;
+		GameObject corner = Obj("BunCorner", null, false);
+		Add<tk2dSprite>(corner);
+		Add<Renderer>(corner);
+		board.bunCorner = corner;
+		board.effectTypeA = Obj("EffectTypeA", null, false);
+		foreach (FieldInfo f in typeof(BunTableController).GetFields()) {
+			if (f.FieldType == typeof(AudioClip)) {
+				f.SetValue(board, new AudioClip(f.Name.Replace("audioClip", "").ToLower()));
+			}
+		}
+		Add<GuiDrag>(Obj("Input"));
 
 		BuildGameDialogs(level, game, uiCamera);
 	}

@@ -20,22 +20,22 @@ public class UserDataController : MonoBehaviour
 
 	// 关卡表：模式，步数，目标（效果，数量）
 	private static object[][] levelTargets = {
-		new object[] { LevelMod.Normal, 30, BunEffect.Score, 300 }, // 1
-		new object[] { LevelMod.Normal, 30, BunEffect.Cage, 2 }, // 2
-		new object[] { LevelMod.Normal, 30, BunEffect.Wood, 2 }, // 3
-		new object[] { LevelMod.Reborn, 30, BunEffect.Grass, 2 }, // 4
-		new object[] { LevelMod.Normal, 30, BunEffect.Guid, 2 }, // 5
-		new object[] { LevelMod.Fog, 30, BunEffect.Counter, 1 }, // 6
-		new object[] { LevelMod.Normal, 30, BunEffect.Bug, 1 }, // 7
-		new object[] { LevelMod.Normal, 30, BunEffect.Mud, 1 }, // 8
-		new object[] { LevelMod.Down, 30, BunEffect.Pet, 2 }, // 9
-		new object[] { LevelMod.Left, 30, BunEffect.Score, 400 }, // 10
-		new object[] { LevelMod.Right, 30, BunEffect.Score, 400 }, // 11
-		new object[] { LevelMod.Reborn, 25, BunEffect.Score, 500, BunEffect.Cage, 2 }, // 12
-		new object[] { LevelMod.Down, 25, BunEffect.Pet, 2, BunEffect.Wood, 2 }, // 13
-		new object[] { LevelMod.Fog, 25, BunEffect.Grass, 2, BunEffect.Bug, 1 }, // 14
-		new object[] { LevelMod.Left, 25, BunEffect.Guid, 2, BunEffect.Score, 500 }, // 15
-		new object[] { LevelMod.Right, 25, BunEffect.Cage, 2, BunEffect.Mud, 1 } // 16
+		new object[] { LevelMod.Normal, 20, BunEffect.Score, 300 }, // 1
+		new object[] { LevelMod.Normal, 20, BunEffect.Cage, 2 }, // 2
+		new object[] { LevelMod.Normal, 20, BunEffect.Wood, 2 }, // 3
+		new object[] { LevelMod.Reborn, 20, BunEffect.Grass, 2 }, // 4
+		new object[] { LevelMod.Normal, 20, BunEffect.Guid, 2 }, // 5
+		new object[] { LevelMod.Fog, 20, BunEffect.Counter, 1 }, // 6
+		new object[] { LevelMod.Normal, 20, BunEffect.Bug, 1 }, // 7
+		new object[] { LevelMod.Normal, 20, BunEffect.Mud, 1 }, // 8
+		new object[] { LevelMod.Down, 20, BunEffect.Pet, 2 }, // 9
+		new object[] { LevelMod.Left, 20, BunEffect.Score, 400 }, // 10
+		new object[] { LevelMod.Right, 20, BunEffect.Score, 400 }, // 11
+		new object[] { LevelMod.Reborn, 18, BunEffect.Score, 500, BunEffect.Cage, 2 }, // 12
+		new object[] { LevelMod.Down, 18, BunEffect.Pet, 2, BunEffect.Wood, 2 }, // 13
+		new object[] { LevelMod.Fog, 18, BunEffect.Grass, 2, BunEffect.Bug, 1 }, // 14
+		new object[] { LevelMod.Left, 18, BunEffect.Guid, 2, BunEffect.Score, 500 }, // 15
+		new object[] { LevelMod.Right, 18, BunEffect.Cage, 2, BunEffect.Mud, 1 } // 16
 	};
 
 	// 关卡的特殊方块；Other是没有颜色的方块，Empty取所在格子的颜色
@@ -141,6 +141,7 @@ public class UserDataController : MonoBehaviour
 		yield return new WaitForSeconds(1.5f);
 		LoadingController.isTargetBarShow = true;
 		LoadingController.gameStatus.playStatus = PlayStatus.Play;
+		UpdateScoreInfo();
 		GameLevelController.Instance.OnGameTableLoaded();
 	}
 

@@ -58,21 +58,72 @@ public static class Game
 		return sprite.CurrentSprite == null ? null : sprite.CurrentSprite.name;
 	}
 
-	/// <summary>Two plain tiles of one colour on the same outer edge: a path round the border
-	/// always joins them.</summary>
-	public static GridCell[] EdgePair()
+	/// <summary>A pair of idle tiles that the board would link now, found with the game's own
+	/// LinkLogic; a pair that prefer accepts comes first.</summary>
+	public static GridCell[] LinkablePair(Func<GridCell, GridCell, bool> prefer = null)
 	{
-		List<GridCell> edge = new List<GridCell>();
-		for (int i = 0; i < Const.MAX_COLS_COUNT; i++) {
-			edge.Add(Cell(i, 0));
+		GridCell[,] grid = new GridCell[Const.MAX_COLS_COUNT, Const.MAX_ROWS_COUNT];
+		List<GridCell> idle = new List<GridCell>();
+		foreach (GridCell c in Cells()) {
+			grid[c.x, c.y] = c;
+			if (c.Bun.Status == BunState.Yes && c.Type.Set > BunType.Empty && c.Type.Set < BunType.Other && c.Type.Action == BunAction.Move
+				&& (c.Type.Effect == BunEffect.Bun || c.Type.Effect == BunEffect.Score || c.Type.Effect == BunEffect.Step || c.Type.Effect == BunEffect.Windmill)) {
+				idle.Add(c);
+			}
 		}
-		foreach (GridCell a in edge) {
-			foreach (GridCell b in edge) {
-				if (a != b && a.Type.Effect == BunEffect.Bun && b.Type.Effect == BunEffect.Bun && a.Type.Set == b.Type.Set && a.Type.Set != BunType.Empty) {
-					return new GridCell[] { a, b };
+		LinkLogic link = new LinkLogic();
+		link.Cbd = grid;
+		link.Col = Const.MAX_COLS_COUNT + 2;
+		link.Row = Const.MAX_ROWS_COUNT + 2;
+		link.BoardPos = new Vector3[link.Col, link.Row];
+		GridCell[] any = null;
+		foreach (GridCell a in idle) {
+			foreach (GridCell b in idle) {
+				if (a != b && a.Type.Set == b.Type.Set && link.link(a, b).Count > 0) {
+					if (prefer == null || prefer(a, b)) {
+						return new GridCell[] { a, b };
+					}
+					any = any ?? new GridCell[] { a, b };
 				}
 			}
 		}
-		return null;
+		return any;
+	}
+
+	public static List<GridCell> Cells()
+	{
+		List<GridCell> cells = new List<GridCell>();
+		for (int y = 0; y < Const.MAX_ROWS_COUNT; y++) {
+			for (int x = 0; x < Const.MAX_COLS_COUNT; x++) {
+				cells.Add(Cell(x, y));
+			}
+		}
+		return cells;
+	}
+
+	/// <summary>Taps the two tiles of a pair.</summary>
+	public static void Link(GridCell[] pair)
+	{
+		Assert.NotNull(pair);
+		Assert.True(Player.Tap(pair[0].x, pair[0].y));
+		Assert.True(Player.Tap(pair[1].x, pair[1].y));
+	}
+
+	/// <summary>Links pairs, waiting wait seconds after each, until done says so or count links.</summary>
+	public static int LinkUntil(Func<bool> done, int count, float wait = 1.2f, Func<GridCell, GridCell, bool> prefer = null)
+	{
+		int links = 0;
+		while (!done() && links < count) {
+			GridCell[] pair = LinkablePair(prefer);
+			if (pair == null) {
+				// A dead board is rebuilt with the next hint.
+				Player.Wait(6f);
+				continue;
+			}
+			Link(pair);
+			Player.Wait(wait);
+			links++;
+		}
+		return links;
 	}
 }
