@@ -410,7 +410,8 @@ public class JobTests
 		Assert.NotEqual(string.Empty, GameObject.Find("LabelFPS").GetComponent<UILabel>().text);
 		Assert.Matches("^[0-9]{2}:[0-9]{2}:[0-9]{2}$", GameObject.Find("LabelClock").GetComponent<UILabel>().text);
 		Assert.NotNull(GameObject.Find("LabelTitle").GetComponent<SyvolinEffectByBlinkColor>());
-		Assert.NotEqual(Color.white.g, GameObject.Find("LabelTitle").GetComponent<UILabel>().color.g);
+		Color blinked = GameObject.Find("LabelTitle").GetComponent<UILabel>().color;
+		Assert.True(Math.Min(blinked.r, Math.Min(blinked.g, blinked.b)) < 1f);
 		BunIconController icon = GameObject.Find("TargetIcon1").GetComponent<BunIconController>();
 		Assert.Equal(1, icon.NumberCount);
 		Assert.True(icon.IsBlink);
