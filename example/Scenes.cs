@@ -86,6 +86,26 @@ public static class Scenes
 		return go;
 	}
 
+	/// <summary>A buy-coins panel, kept off screen until its animation shows it; its buttons
+	/// message the Panel-BuyCoin dialog.</summary>
+	static GameObject BuyCoinPanel(string name, GameObject parent)
+	{
+		GameObject panel = Panel(name, parent, true, "ShowDialogBuycoins");
+		panel.transform.localPosition = new Vector3(0, 2500, 831);
+		GameObject dialog = parent.transform.Find("Panel-BuyCoin").gameObject;
+		if (panel == dialog) {
+			for (int i = 1; i <= 3; i++) {
+				Button("ButtonBuyCoins" + i, panel, dialog, "BuyCoins" + i);
+			}
+			Button("ButtonBuyCoinClose", panel, dialog, "BuyCoinClose");
+			Button("ButtonBuyCoinClose2", panel, dialog, "BuyCoinClose2");
+		} else {
+			Button("ButtonBuyBombCoins", panel, dialog, "BuyCoins3");
+			Button("ButtonBuyBombClose", panel, dialog, "BuyBombClose");
+		}
+		return panel;
+	}
+
 	static Camera NewCamera(string name, Vector3 position)
 	{
 		GameObject go = Obj(name);
@@ -189,23 +209,15 @@ public static class Scenes
 		Button("ButtonFreeCoins", shopPanel, shopPanel, "getIntegral");
 		Play(Obj("ButtonShopClose", shopPanel), shopPanel, "ShowDialogs", -1);
 
-		GameObject buyCoin = Panel("Panel-BuyCoin", root, true, "ShowDialogBuycoins");
-		buyCoin.transform.localPosition = new Vector3(0, 2500, 831);
-		GameObject buyBomb = Panel("Panel-BuyBomb", root, true, "ShowDialogBuycoins");
-		buyBomb.transform.localPosition = new Vector3(0, 2500, 831);
+		GameObject buyCoin = BuyCoinPanel("Panel-BuyCoin", root);
+		Play(Button("ButtonGetCoins", root, buyCoin, "OnBuyCoinShow"), buyCoin, "ShowDialogBuycoins", 1, buyCoin, "OnBuyCoinShowed");
+		GameObject buyBomb = BuyCoinPanel("Panel-BuyBomb", root);
 		shop.panelBuyBomb = buyBomb;
 		BuyCoinDialogLevel coins = Add<BuyCoinDialogLevel>(buyCoin);
 		coins.panelBuyCoin = buyCoin;
 		coins.panelBuyBomb = buyBomb;
 		coins.TotalCoin = shop.TotalCoin;
 		coins.TotalCoinBar = coinBar;
-		Button("ButtonBuyCoins1", buyCoin, buyCoin, "BuyCoins1");
-		Button("ButtonBuyCoins2", buyCoin, buyCoin, "BuyCoins2");
-		Button("ButtonBuyCoins3", buyCoin, buyCoin, "BuyCoins3");
-		Button("ButtonBuyCoinClose", buyCoin, buyCoin, "BuyCoinClose");
-		Button("ButtonBuyCoinClose2", buyCoin, buyCoin, "BuyCoinClose2");
-		Button("ButtonBuyBombCoins", buyBomb, buyCoin, "BuyCoins3");
-		Button("ButtonBuyBombClose", buyBomb, buyCoin, "BuyBombClose");
 
 		for (int i = 1; i <= 16; i++) {
 			GameObject level = Button("level_btn_" + i, root, shopPanel, "MsgGotoShop");
@@ -320,6 +332,7 @@ public static class Scenes
 		GameObject menu = Panel("Panel-PopupMenu", level, false);
 		game.panelGameMenu = menu;
 		Play(showMenu, menu, "ShowDialogs", 1, level, "OnPopupMenuShowed");
+		Button("ButtonTip", suspend, level, "OnButtonClick_GetOneTip");
 		game.PauseHighScore = Label("PauseHighScore", menu);
 		Play(Obj("ButtonResume", menu), menu, "ShowDialogs", -1, level, "OnPopupMenuHided");
 		Button("ButtonMenuRetry", menu, level, "QuitGame");
@@ -389,10 +402,8 @@ public static class Scenes
 		itemDialog.shadeBackGround = shade;
 		Button("ButtonBuyItem", buyItem, buyItem, "BuyItem");
 		Button("ButtonBuyItemClose", buyItem, buyItem, "CloseButton");
-		GameObject buyCoin = Panel("Panel-BuyCoin", level, true, "ShowDialogBuycoins");
-		buyCoin.transform.localPosition = new Vector3(0, 2500, 831);
-		GameObject buyBomb = Panel("Panel-BuyBomb", level, true, "ShowDialogBuycoins");
-		buyBomb.transform.localPosition = new Vector3(0, 2500, 831);
+		GameObject buyCoin = BuyCoinPanel("Panel-BuyCoin", level);
+		GameObject buyBomb = BuyCoinPanel("Panel-BuyBomb", level);
 		BuyCoinDialog coinDialog = Add<BuyCoinDialog>(buyCoin);
 		coinDialog.panelBuyCoin = buyCoin;
 		coinDialog.panelBuyItem = buyItem;
@@ -400,13 +411,6 @@ public static class Scenes
 		coinDialog.TotalCoin = Label("CoinTotal", buyCoin);
 		coinDialog.TotalCoinBar = Label("TotalCoinBar", level);
 		coinDialog.shadeBackGround = shade;
-		Button("ButtonBuyCoins1", buyCoin, buyCoin, "BuyCoins1");
-		Button("ButtonBuyCoins2", buyCoin, buyCoin, "BuyCoins2");
-		Button("ButtonBuyCoins3", buyCoin, buyCoin, "BuyCoins3");
-		Button("ButtonBuyCoinClose", buyCoin, buyCoin, "BuyCoinClose");
-		Button("ButtonBuyCoinClose2", buyCoin, buyCoin, "BuyCoinClose2");
-		Button("ButtonBuyBombCoins", buyBomb, buyCoin, "BuyCoins3");
-		Button("ButtonBuyBombClose", buyBomb, buyCoin, "BuyBombClose");
 		for (int i = 1; i <= 4; i++) {
 			GameObject tool = Obj(GuiDrag.SHOP_ITEM_1.Replace("1", "" + i), shop);
 			tool.transform.position = new Vector3(-180 + 120 * (i - 1), -360, -20);
@@ -418,7 +422,7 @@ public static class Scenes
 			Play(add, buyItem, "ShowDialogs");
 			Set(shopLogic, "Add" + i, add);
 			GameObject getCoins = Button("BuyCoin" + i, shop, buyCoin, "OnBuyCoinShow");
-			Play(getCoins, buyCoin, "ShowDialogBuycoins");
+			Play(getCoins, buyCoin, "ShowDialogBuycoins", 1, buyCoin, "OnBuyCoinShowed");
 			Set(shopLogic, "BuyCoin" + i, getCoins);
 		}
 

@@ -208,7 +208,7 @@ public class LinkLogic
 	/// <summary>
 	/// Returns the points strictly between p1 and p2, ordered from p1. Neighbours or the same cell
 	/// give an empty list; cells that are not aligned, or are blocked, give null. A cell blocks
-	/// when it holds a Bun whose set is not None.
+	/// when it holds a Bun whose set is not Empty.
 	/// </summary>
 	private List<Vector3> linkDirect (GridCell p1, GridCell p2)
 	{
