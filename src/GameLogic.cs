@@ -124,7 +124,13 @@ public class GameLogic
 		if (x < 0 || y < 0 || x >= Const.MAX_COLS_COUNT || y >= Const.MAX_ROWS_COUNT) {
 			return;
 		}
-		gameGrid[x, y].Type = type;
+		gameGrid[x, y].Type = Copy(type);
+	}
+
+	// The cell keeps its own copy: a change made on a tile's TypeSet in place stays on the tile.
+	private static TypeSet Copy(TypeSet type)
+	{
+		return new TypeSet(type.Effect, type.Set, type.Action, type.Count);
 	}
 
 	/// <summary>
@@ -421,8 +427,8 @@ public class GameLogic
 		moving.Row = to.y;
 		empty.Col = from.x;
 		empty.Row = from.y;
-		to.Type = moving.Type;
-		from.Type = empty.Type;
+		to.Type = Copy(moving.Type);
+		from.Type = Copy(empty.Type);
 		empty.transform.position = cellPos[from.x, from.y];
 		moving.TargetPosition = cellPos[to.x, to.y];
 		moving.Status = state;
