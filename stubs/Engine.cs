@@ -33,7 +33,6 @@ namespace UnityEngine
 		internal MonoBehaviour owner;
 		internal float resumeAt;
 		internal AsyncOperation waitFor;
-		internal Coroutine waitForRoutine;
 		internal bool finished;
 	}
 
@@ -47,15 +46,6 @@ namespace UnityEngine
 			Engine.coroutines.Add(c);
 			Engine.Step(c);
 			return c;
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in Engine.coroutines) {
-				if (c.owner == this) {
-					c.finished = true;
-				}
-			}
 		}
 
 		public void Invoke(string methodName, float time)
@@ -240,16 +230,12 @@ namespace UnityEngine
 			if (c.waitFor != null) {
 				return c.waitFor.isDone;
 			}
-			if (c.waitForRoutine != null) {
-				return c.waitForRoutine.finished;
-			}
 			return c.resumeAt <= Time.time;
 		}
 
 		internal static void Step(Coroutine c)
 		{
 			c.waitFor = null;
-			c.waitForRoutine = null;
 			c.resumeAt = 0f;
 			while (c.stack.Count > 0) {
 				IEnumerator top = c.stack.Peek();
@@ -274,8 +260,6 @@ namespace UnityEngine
 					c.resumeAt = Time.time + ((WaitForSeconds)current).seconds;
 				} else if (current is AsyncOperation) {
 					c.waitFor = (AsyncOperation)current;
-				} else if (current is Coroutine) {
-					c.waitForRoutine = (Coroutine)current;
 				} else {
 					c.resumeAt = Time.time + 0.00001f;
 				}

@@ -477,11 +477,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Quaternion rotation {
-			get { return localRotation; }
-			set { localRotation = value; }
-		}
-
 		public int childCount { get { return children.Count; } }
 
 		public Transform GetChild(int index)

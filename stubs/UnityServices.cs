@@ -12,7 +12,6 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Menu = 319
 	}
@@ -396,13 +395,6 @@ namespace UnityEngine
 				}
 				return state;
 			}
-		}
-
-		public bool isPlaying { get { return playing != null; } }
-
-		public bool IsPlaying(string clipName)
-		{
-			return playing != null && playing.name == clipName;
 		}
 
 		public bool Play()

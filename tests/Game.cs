@@ -127,3 +127,12 @@ public static class Game
 		return links;
 	}
 }
+
+/// <summary>A test of the game fails too when a script threw, which the engine only logs.</summary>
+public abstract class GameTest : IDisposable
+{
+	public void Dispose()
+	{
+		Assert.Empty(Engine.Errors);
+	}
+}

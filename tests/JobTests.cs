@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>One short test a job (DESIGN.md section 5), played through the start as a player would.</summary>
-public class JobTests
+public class JobTests : GameTest
 {
 	static int Coins()
 	{
@@ -217,7 +217,6 @@ public class JobTests
 		Assert.Equal(19, LoadingController.gameTarget.Rest);
 		Assert.True(LoadingController.gameStatus.totalScore >= 20UL);
 		Assert.Contains("label LabelStep: 19", Player.Show());
-		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
@@ -338,7 +337,6 @@ public class JobTests
 		Game.LinkUntil(() => LoadingController.gameStatus.playStatus != PlayStatus.Play, 5, 1.2f);
 		Player.Wait(2f);
 		Assert.Equal(PlayStatus.Failed, LoadingController.gameStatus.playStatus);
-		Assert.Empty(Engine.Errors);
 		Assert.NotNull(GameObject.Find("Panel-GameOver"));
 		Assert.Equal(7, Coins());
 		Player.Click("ButtonGameOverRetry");

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The rules, branches and error paths that the jobs rest on, related cases together.</summary>
-public class RuleTests
+public class RuleTests : GameTest
 {
 	static CoinDbo dbo = new CoinDbo();
 
