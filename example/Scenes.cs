@@ -206,7 +206,6 @@ public static class Scenes
 		Button("ButtonItem2", shopPanel, shopPanel, "SelectItem2");
 		Button("ButtonItem3", shopPanel, shopPanel, "SelectItem3");
 		Button("ButtonPlayGame", shopPanel, shopPanel, "MsgGotoPlayGame");
-		Button("ButtonFreeCoins", shopPanel, shopPanel, "getIntegral");
 		Play(Obj("ButtonShopClose", shopPanel), shopPanel, "ShowDialogs", -1);
 
 		GameObject buyCoin = BuyCoinPanel("Panel-BuyCoin", root);

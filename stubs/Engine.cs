@@ -383,6 +383,9 @@ namespace UnityEngine
 			} catch (TargetInvocationException e) {
 				Report(e.InnerException);
 				return;
+			} catch (ArgumentException e) {
+				Report(e);
+				return;
 			}
 			if (result is IEnumerator && c is MonoBehaviour) {
 				((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
