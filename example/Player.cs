@@ -44,12 +44,18 @@ public static class Player
 		if (BunTableController.Instance == null || BunTableController.Instance.GetGridCellByXY(col, row) == null) {
 			return false;
 		}
+		PressAndRelease(col, row);
+		return true;
+	}
+
+	// Holds the pointer on the tile for a frame, then lets go there.
+	static void PressAndRelease(int col, int row)
+	{
 		Vector3 at = TileOnScreen(col, row);
 		Input.Pointer(at, true);
 		Engine.Frame(Frame);
 		Input.Pointer(at, false);
 		Engine.Frame(Frame);
-		return true;
 	}
 
 	/// <summary>A press on name, a move over the board to the tile at col and row, a release.</summary>
@@ -61,11 +67,7 @@ public static class Player
 		}
 		Input.Pointer(GameLevelController.Instance.GameCamera.WorldToScreenPoint(go.transform.position), true);
 		Engine.Frame(Frame);
-		Vector3 at = TileOnScreen(col, row);
-		Input.Pointer(at, true);
-		Engine.Frame(Frame);
-		Input.Pointer(at, false);
-		Engine.Frame(Frame);
+		PressAndRelease(col, row);
 		return true;
 	}
 

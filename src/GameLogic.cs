@@ -476,13 +476,15 @@ public class GameLogic
 		}
 	}
 
-	public void CheckTableBunFallLeft()
+	// 每行的方块向左(dx=-1)或向右(dx=1)滑到最远的空格，离目标边近的先动
+	private void Slide(int dx)
 	{
 		for (int y = 0; y < curSize.rows; y++) {
-			for (int x = 1; x < curSize.columns; x++) {
+			for (int i = 1; i < curSize.columns; i++) {
+				int x = dx < 0 ? i : curSize.columns - 1 - i;
 				GridCell cell = gameGrid[x, y];
 				if (IsMovable(cell)) {
-					int toX = FindPositionToLeftX(cell);
+					int toX = FindFarthest(cell, dx, 0);
 					if (toX != x) {
 						MoveBun(cell, gameGrid[toX, y], BunState.Left);
 					}
@@ -491,19 +493,14 @@ public class GameLogic
 		}
 	}
 
+	public void CheckTableBunFallLeft()
+	{
+		Slide(-1);
+	}
+
 	public void CheckTableBunFallRight()
 	{
-		for (int y = 0; y < curSize.rows; y++) {
-			for (int x = curSize.columns - 2; x >= 0; x--) {
-				GridCell cell = gameGrid[x, y];
-				if (IsMovable(cell)) {
-					int toX = FindFarthest(cell, 1, 0);
-					if (toX != x) {
-						MoveBun(cell, gameGrid[toX, y], BunState.Left);
-					}
-				}
-			}
-		}
+		Slide(1);
 	}
 
 	public void CheckTableBunLeft()

@@ -77,7 +77,7 @@ namespace UnityEngine
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
 		internal static List<Timer> timers = new List<Timer>();
 		private static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
-		private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 		private static string pendingLevel;
 		private static AsyncOperation pendingOperation;
 
@@ -347,7 +347,7 @@ namespace UnityEngine
 
 		internal static MethodInfo FindMethod(Type type, string name, int argumentCount)
 		{
-			string key = type.FullName + ":" + name + ":" + argumentCount;
+			(Type, string, int) key = (type, name, argumentCount);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) {
 				return found;
