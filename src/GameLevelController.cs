@@ -614,7 +614,7 @@ public class GameLevelController : MonoBehaviour {
 	
 	public void OnGameOverShowed()
 	{
-		LoadingController.gameStatus.playStatus = PlayStatus.Die;
+		LoadingController.gameStatus.playStatus = PlayStatus.Failed;
 		iTween.Stop();
 	}
 	

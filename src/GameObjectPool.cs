@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 对象池：Spawn重用不活动的对象，没有时新建；固定大小的池满了返回null.
+/// 对象池：Spawn每次新建对象；固定大小的池里活着的对象（未销毁的）满了capacity时返回null.
 /// </summary>
 public class GameObjectPool
 {
@@ -28,15 +28,12 @@ public class GameObjectPool
 	public GameObject Spawn(Vector3 position, Quaternion rotation)
 	{
 		items.RemoveAll(go => go == null);
-		GameObject item = items.Find(go => !go.activeSelf);
-		if (item == null) {
-			if (fixedSize && items.Count >= capacity) {
-				return null;
-			}
-			item = (GameObject)UnityEngine.Object.Instantiate(prefab);
-			item.transform.parent = parent;
-			items.Add(item);
+		if (fixedSize && items.Count >= capacity) {
+			return null;
 		}
+		GameObject item = (GameObject)UnityEngine.Object.Instantiate(prefab);
+		item.transform.parent = parent;
+		items.Add(item);
 		item.transform.position = position;
 		item.transform.localRotation = rotation;
 		item.SetActive(true);

@@ -20,6 +20,6 @@ public class PetFlyingLogic : MonoBehaviour
 
 	void OnFlyCompleted()
 	{
-		gameObject.SetActive(false);
+		Destroy(gameObject);
 	}
 }

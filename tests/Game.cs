@@ -101,6 +101,25 @@ public static class Game
 		return cells;
 	}
 
+	/// <summary>The tiles whose floor highlight is on.</summary>
+	public static List<GridCell> LitFloors()
+	{
+		return Cells().FindAll(c => c.Bun.BunEffectFloor.gameObject.activeSelf);
+	}
+
+	/// <summary>Player.Drag up to its release: a press on name, then the pointer held over the tile
+	/// at col and row. Returns where to let go.</summary>
+	public static Vector3 Hold(string name, int col, int row)
+	{
+		Camera camera = GameLevelController.Instance.GameCamera;
+		Input.Pointer(camera.WorldToScreenPoint(GameObject.Find(name).transform.position), true);
+		Engine.Frame(1f / 60f);
+		Vector3 at = camera.WorldToScreenPoint(Cell(col, row).Bun.transform.position);
+		Input.Pointer(at, true);
+		Engine.Frame(1f / 60f);
+		return at;
+	}
+
 	/// <summary>Taps the two tiles of a pair.</summary>
 	public static void Link(GridCell[] pair)
 	{

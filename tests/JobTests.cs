@@ -252,15 +252,19 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J15_DraggingABombFromTheShopUsesOneAndClearsThreeByThree()
+	public void J15_DraggingABombFromTheShopLightsAndClearsThreeByThreeAndUsesOne()
 	{
 		Game.Start();
 		Game.PlayLevel(7);
 		Player.Click("Button_Add1");
 		Player.Click("ButtonBuyItem");
 		Player.Wait(0.5f);
-		Assert.True(Player.Drag(GuiDrag.SHOP_ITEM_1, 3, 3));
+		Assert.Empty(Game.LitFloors());
+		Vector3 at = Game.Hold(GuiDrag.SHOP_ITEM_1, 3, 3);
+		Assert.Equal(Game.Cells().Where(c => Math.Abs(c.x - 3) <= 1 && Math.Abs(c.y - 3) <= 1 && c.Type.Set > BunType.Empty), Game.LitFloors());
+		Input.Pointer(at, false);
 		Player.Wait(2f);
+		Assert.Empty(Game.LitFloors());
 		Assert.Equal(0, new CoinDbo().GetToolNumByName(CoinDbo.KEY_TOOL_BOMB));
 		Assert.Equal("bun_empty", Game.Sprite(3, 3));
 		Assert.True(Game.Cells().Count(c => Math.Abs(c.x - 3) <= 1 && Math.Abs(c.y - 3) <= 1 && c.Type.Set == BunType.Empty) >= 6);
@@ -325,7 +329,7 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void J20_OutOfStepsOffersThreeStepsForAHundredCoinsThenGameOver()
+	public void J20_OutOfStepsOffersThreeStepsForAHundredCoinsThenOneGameOver()
 	{
 		Game.Start();
 		Game.PlayLevel(5);
@@ -338,6 +342,9 @@ public class JobTests : GameTest
 		Player.Wait(2f);
 		Assert.Equal(PlayStatus.Failed, LoadingController.gameStatus.playStatus);
 		Assert.NotNull(GameObject.Find("Panel-GameOver"));
+		string total = PlayerPrefs.GetString(Const.KEY_TOTAL_SCORE, "0");
+		Assert.Equal(LoadingController.gameStatus.totalScore.ToString(), total);
+		Assert.Equal(new[] { Const.ANDROID_CALL_GOOGLE_PLUS_TotalScore + "(\"" + total + "\")" }, Engine.AndroidCalls.Where(c => c.StartsWith(Const.ANDROID_CALL_GOOGLE_PLUS_TotalScore)));
 		Assert.Equal(7, Coins());
 		Player.Click("ButtonGameOverRetry");
 		Player.Wait(2f);
