@@ -32,7 +32,8 @@ public static class Player
 		return true;
 	}
 
-	static Vector3 TileOnScreen(int col, int row)
+	/// <summary>Where the board tile at col and row is on the screen.</summary>
+	public static Vector3 TileOnScreen(int col, int row)
 	{
 		GridCell cell = BunTableController.Instance.GetGridCellByXY(col, row);
 		return GameLevelController.Instance.GameCamera.WorldToScreenPoint(cell.Bun.transform.position);

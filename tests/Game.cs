@@ -111,10 +111,9 @@ public static class Game
 	/// at col and row. Returns where to let go.</summary>
 	public static Vector3 Hold(string name, int col, int row)
 	{
-		Camera camera = GameLevelController.Instance.GameCamera;
-		Input.Pointer(camera.WorldToScreenPoint(GameObject.Find(name).transform.position), true);
+		Input.Pointer(GameLevelController.Instance.GameCamera.WorldToScreenPoint(GameObject.Find(name).transform.position), true);
 		Engine.Frame(1f / 60f);
-		Vector3 at = camera.WorldToScreenPoint(Cell(col, row).Bun.transform.position);
+		Vector3 at = Player.TileOnScreen(col, row);
 		Input.Pointer(at, true);
 		Engine.Frame(1f / 60f);
 		return at;
