@@ -309,6 +309,7 @@ public static class Scenes
 		Add<Renderer>(corner);
 		board.bunCorner = corner;
 		board.effectTypeA = Obj("EffectTypeA", null, false);
+		board.effectType = Obj("EffectType", null, false);
 		foreach (FieldInfo f in typeof(BunTableController).GetFields()) {
 			if (f.FieldType == typeof(AudioClip)) {
 				f.SetValue(board, new AudioClip(f.Name.Replace("audioClip", "").ToLower()));

@@ -87,7 +87,7 @@ public class BunLabelBarController : MonoBehaviour {
         
         go.transform.parent = transform;
         go.transform.localPosition = new Vector3(newPoint.x + 96f, newPoint.y + 30f, transform.position.z);
-        go.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        go.transform.localRotation = Quaternion.identity;
         go.transform.localScale = new Vector3(40f, 40f, 1f);
 
         var label = go.GetComponent<UILabel>();
@@ -150,7 +150,7 @@ public class BunLabelBarController : MonoBehaviour {
 
         go.transform.parent = transform;
         go.transform.localPosition = new Vector3(newPoint.x + 96f, newPoint.y + 30f, transform.position.z); ;
-        go.transform.localRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+        go.transform.localRotation = Quaternion.identity;
         go.transform.localScale = new Vector3(50f, 50f, 1f);
 
         go.GetComponent<PetFlyingLogic>().MoveToPosition(petTarget.transform.position,

@@ -226,7 +226,7 @@ public class BunTableController : MonoBehaviour {
             this.poolSpriteFrame = new GameObjectPool(bunFramePrefab, (uint)(Const.MAX_COLS_COUNT * Const.MAX_ROWS_COUNT));
             this.poolSpriteCorner = new GameObjectPool(bunCorner, (uint)(Const.MAX_COLS_COUNT * Const.MAX_ROWS_COUNT));
             this.poolEffectTypeA = new GameObjectPool(effectTypeA, 64);
-            this.poolEffectTypeB= new GameObjectPool(effectTypeA, 64);
+            this.poolEffectTypeB= new GameObjectPool(effectType, 64);
         }
     }
 
@@ -686,7 +686,7 @@ public class BunTableController : MonoBehaviour {
         Vector3 tPosition = bun.CornerSprite.transform.localPosition;
         GameObject go = this.poolSpriteCorner.Spawn(tPosition, Quaternion.identity);
         go.transform.parent = bun.transform;
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
         go.transform.localPosition = new Vector3(tPosition.x + 16, tPosition.y - 16, tPosition.z);
         go.transform.localScale = normalScaleVector3 / 2;
 
@@ -694,7 +694,7 @@ public class BunTableController : MonoBehaviour {
         tk2dsSprite.SwitchCollectionAndSprite(tk2dsSprite.collection,
                   tk2dsSprite.GetSpriteIdByName("wrong_hit"));
         // The alpha is set just under full so that the fade starts from a visible colour.
-        tk2dsSprite.color = new Color(255, 255, 255, 254);
+        tk2dsSprite.color = new Color(1f, 1f, 1f, 254 / 255f);
         go.renderer.material.SetColor("_Color", Color.red);
         
         Hashtable hash = new Hashtable();
@@ -909,7 +909,7 @@ public class BunTableController : MonoBehaviour {
         GameObject go = this.poolSpriteBun.Spawn(tPosition, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         go.transform.localPosition = new Vector3(tPosition.x, tPosition.y, 0);
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
         gameLogic.CellPos[x,y] = go.transform.position;
         return go;
     }
@@ -918,7 +918,7 @@ public class BunTableController : MonoBehaviour {
         GameObject go = this.poolSpriteBun.Spawn(pos, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         go.transform.localPosition = new Vector3(pos.x, pos.y, 0);
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 
@@ -927,7 +927,7 @@ public class BunTableController : MonoBehaviour {
         GameObject go = this.poolSpriteCorner.Spawn(tPosition, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         go.transform.localPosition = new Vector3(0f, 0f, -1f);
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 
@@ -936,7 +936,7 @@ public class BunTableController : MonoBehaviour {
         GameObject go = this.poolSpriteCorner.Spawn(tPosition, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         go.transform.localPosition = new Vector3(tPosition.x, tPosition.y, 1f);
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
         return go;
     }
 
@@ -945,7 +945,7 @@ public class BunTableController : MonoBehaviour {
         GameObject go = this.poolSpriteFrame.Spawn(tPosition, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         go.transform.localPosition = new Vector3(tPosition.x, tPosition.y, 1);
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
 
         gameLogic.GameGrid[x, y].Frame = go.GetComponent<SpriteBunFrame>();
         return go;
@@ -955,7 +955,7 @@ public class BunTableController : MonoBehaviour {
         GameObject go = this.poolSpriteFrame.Spawn(pos, Quaternion.identity);
         go.transform.parent = this.gameObject.transform;
         go.transform.localPosition = new Vector3(pos.x, pos.y, 1);
-        go.transform.localRotation = new Quaternion(0, 0, 0, 0);
+        go.transform.localRotation = Quaternion.identity;
 
         return go;
     }

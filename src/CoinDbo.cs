@@ -244,7 +244,7 @@ public class CoinDbo
 			DateTime now = DateTime.Now;
 			
 			// 取得差异
-			TimeSpan ts = now.Subtract(last); 
+			TimeSpan ts = now.Date.Subtract(last.Date); 
 			
 			int datediff = ts.Days;
 			
@@ -328,7 +328,7 @@ public class CoinDbo
 			DateTime now = DateTime.Now;
 			
 			// 取得差异
-			TimeSpan ts = now.Subtract(last); 
+			TimeSpan ts = now.Date.Subtract(last.Date); 
 			
 			int datediff = ts.Days;
 			

@@ -42,6 +42,7 @@ public class DialogShop : MonoBehaviour
 
 	public GameObject panelBuyBomb;
 	private GameObject goBtn;
+	private string lockSprite;
 	
 	// Use this for initialization
 	void Awake()
@@ -138,6 +139,10 @@ public class DialogShop : MonoBehaviour
 		goBtn = btn;
 		currentCoin = dbo.CoinNum();
 		TotalCoin.text = dbo.CoinNum().ToString();
+		// Each opening starts from the locked items of the scene with nothing chosen, as the coins do.
+		lockSprite = lockSprite ?? LockItem3.spriteName;
+		LockItem1.spriteName = LockItem2.spriteName = LockItem3.spriteName = lockSprite;
+		num1 = num2 = num3 = 0;
 
 		string strlevel = goBtn.name.Replace("level_btn_","");
 		Debug.Log("btn:" + btn.name + ",Level:" + strlevel);

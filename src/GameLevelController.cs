@@ -504,6 +504,8 @@ public class GameLevelController : MonoBehaviour {
 			isBuyStep = true;
 			
 			Animation panelStepTipAni = panelStepTip.GetComponent<Animation>();
+			// A purchase closed the dialog by playing this clip backwards; it shows forwards again.
+			panelStepTipAni["ShowDialogs"].speed = Mathf.Abs(panelStepTipAni["ShowDialogs"].speed);
 			panelStepTipAni.Play("ShowDialogs");
 			// The final status is Buying, which is neither Play nor Die. This keeps Update from
 			// re-checking the board while the dialog is open.
@@ -532,6 +534,7 @@ public class GameLevelController : MonoBehaviour {
 			LoadingController.gameTarget.Total += 3;
 			LoadingController.gameTarget.Rest += 3;
 			gameOver = true;
+			isBuyStep = false;
 			StartCoroutine(setShadeBackGround());
 			LoadingController.gameStatus.playStatus = PlayStatus.Play;
 		}

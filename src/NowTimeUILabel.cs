@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// NGUI显示当前时间.
-/// 每0.25秒刷新 hh:mm:ss.
+/// 每0.25秒刷新 HH:mm:ss.
 /// 需要挂载到NGUI的UILabel节点上.
 /// </summary>
 public class NowTimeUILabel : MonoBehaviour
@@ -20,7 +20,7 @@ public class NowTimeUILabel : MonoBehaviour
 	
 	void UpdateNowTime() 
 	{
-		myLabel.text = string.Empty + DateTime.Now.ToString("hh:mm:ss");
+		myLabel.text = string.Empty + DateTime.Now.ToString("HH:mm:ss");
 	}
 	
 	// Update is called once per frame

@@ -1307,7 +1307,7 @@ public class SpriteBun : MonoBehaviour
 			    break;
 			  case BunEffect.Bombo_Four_V:
 					if (this.Type.Set > BunType.Empty) {
-			    	this.SetBunFaceImage(this.Type.Set.ToString()+"_4h");
+			    	this.SetBunFaceImage(this.Type.Set.ToString()+"_4v");
 					}
 			    break;
 			  default:
@@ -1376,7 +1376,6 @@ public class SpriteBun : MonoBehaviour
   }
 
   public void StopRotate() {
-    // A quaternion with all four parts zero is not the identity rotation.
-    this.gameObject.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+    this.gameObject.transform.localRotation = Quaternion.identity;
   }
 }

@@ -62,14 +62,14 @@ public sealed class SyvolinDebug
 	public static void LogWarning (object message)
 	{
 		if(isDebugBuild){
-			UnityEngine.Debug.LogWarning(message.ToString());
+			UnityEngine.Debug.LogWarning(message);
 		}
 	}
 	
 	public static void LogWarning (object message, Object context)
 	{
 		if(isDebugBuild){
-			UnityEngine.Debug.LogWarning(message.ToString(),context);	
+			UnityEngine.Debug.LogWarning(message,context);	
 		}
 	}
 }

@@ -228,9 +228,11 @@ public class JobTests : GameTest
 		GridCell[] tips = Game.Cells().Where(c => c.Bun.Status == BunState.Tiping).ToArray();
 		Assert.Equal(2, tips.Length);
 		Assert.Equal(tips[0].Type.Set, tips[1].Type.Set);
+		Assert.NotEqual(0f, tips[1].Bun.transform.localRotation.z);
 		Player.Tap(tips[0].x, tips[0].y);
 		Player.Wait(0.1f);
 		Assert.DoesNotContain(Game.Cells(), c => c.Bun.Status == BunState.Tiping);
+		Assert.Equal(Quaternion.identity, tips[1].Bun.transform.localRotation);
 	}
 
 	[Fact]
@@ -338,14 +340,18 @@ public class JobTests : GameTest
 		Player.Click("ButtonBuyStep");
 		Assert.Equal(5, Coins());
 		Assert.Equal(3, LoadingController.gameTarget.Rest);
+		new CoinDbo().AddCoin(100);
 		Game.LinkUntil(() => LoadingController.gameStatus.playStatus != PlayStatus.Play, 5, 1.2f);
+		Assert.Equal(PlayStatus.Buying, LoadingController.gameStatus.playStatus);
+		Assert.True(GameObject.Find("Panel-StepTip").GetComponent<Animation>()["ShowDialogs"].speed > 0f);
+		Player.Click("ButtonStepTipClose");
 		Player.Wait(2f);
 		Assert.Equal(PlayStatus.Failed, LoadingController.gameStatus.playStatus);
 		Assert.NotNull(GameObject.Find("Panel-GameOver"));
 		string total = PlayerPrefs.GetString(Const.KEY_TOTAL_SCORE, "0");
 		Assert.Equal(LoadingController.gameStatus.totalScore.ToString(), total);
 		Assert.Equal(new[] { Const.ANDROID_CALL_GOOGLE_PLUS_TotalScore + "(\"" + total + "\")" }, Engine.AndroidCalls.Where(c => c.StartsWith(Const.ANDROID_CALL_GOOGLE_PLUS_TotalScore)));
-		Assert.Equal(7, Coins());
+		Assert.Equal(107, Coins());
 		Player.Click("ButtonGameOverRetry");
 		Player.Wait(2f);
 		Assert.Equal(5, LoadingController.gameStatus.currentLevel);
@@ -387,6 +393,11 @@ public class JobTests : GameTest
 		Player.Wait(0.1f);
 		Assert.Equal(115, Coins());
 		Assert.NotNull(GameObject.Find("Day2-Sure"));
+		// Claimed late yesterday evening, less than a day ago: the next day of the chain.
+		PlayerPrefs.SetString("last_day", string.Empty + DateTime.Today.AddMinutes(-1));
+		Player.Start(Application.persistentDataPath);
+		Player.Wait(0.1f);
+		Assert.Equal(130, Coins());
 	}
 
 	[Fact]

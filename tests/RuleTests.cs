@@ -331,19 +331,25 @@ public class RuleTests : GameTest
 	public void PreLevelShopRemembersChoicesAndKeepsLocksByLevel()
 	{
 		Game.Start();
+		dbo.AddCoin(100);
 		Player.Click("ButtonPlay");
 		Player.Wait(0.1f);
+		// Item 2 chosen on a later level is neither kept nor refunded where it is locked.
+		Player.Click("level_btn_8");
+		Player.Click("ButtonItem2");
+		Player.Click("ButtonShopClose");
+		Player.Wait(0.6f);
 		Player.Click("level_btn_1");
 		DialogShop shop = GameObject.Find("Panel-Shop").GetComponent<DialogShop>();
 		Assert.Equal("item_lock", shop.LockItem2.spriteName);
 		Player.Click("ButtonItem2");
-		Assert.Equal("105", shop.TotalCoin.text);
+		Assert.Equal("205", shop.TotalCoin.text);
 		Player.Click("ButtonItem1");
 		Player.Click("ButtonShopClose");
 		Player.Wait(0.6f);
 		Player.Click("level_btn_2");
 		Assert.Equal("nike_logo", shop.LockItem1.spriteName);
-		Assert.Equal("5", shop.TotalCoin.text);
+		Assert.Equal("105", shop.TotalCoin.text);
 	}
 
 	[Fact]
