@@ -242,14 +242,14 @@ public class BunLabelBarController : MonoBehaviour {
 		List<GameObject> lineObject = new List<GameObject>();
 		for (int j = 0; j < path.Length; j++) {
 			if(j+1<path.Length){
-				GameObject TempGO = null;
+				GameObject linePrefab = null;
 				if(Mathf.Abs(path[j].x-path[j+1].x)<Mathf.Abs(path[j].y-path[j+1].y)){
-					TempGO = Resources.Load("LinkLineV") as GameObject;
+					linePrefab = Resources.Load("LinkLineV") as GameObject;
 				}else{
-					TempGO = Resources.Load("LinkLineH") as GameObject;
+					linePrefab = Resources.Load("LinkLineH") as GameObject;
 				}
 				
-				GameObject go = (GameObject)Instantiate(TempGO);
+				GameObject go = (GameObject)Instantiate(linePrefab);
 				go.transform.parent = transform;
 		        // Each segment is centred halfway between its two points.
 		        go.transform.localPosition = (path[j]+path[j+1])/2;

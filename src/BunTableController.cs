@@ -357,7 +357,7 @@ public class BunTableController : MonoBehaviour {
             for (int y = 0; y < normalGridRowCount + 2; y++) {
                 GameObject goFrame = this.CreateNewFrameWithPos(gameLogic.LinkManager.BoardPos[x, y]);
                 goFrame.transform.localScale = new Vector3(normalScaleVector3.x * 1.0f, normalScaleVector3.y * 1.0f, normalScaleVector3.z * 1.0f);
-                goFrame.GetComponent<SpriteBunFrame>().setFrameBackground(SpriteBunFrame.BUN_BAKC_EMPTY);
+                goFrame.GetComponent<SpriteBunFrame>().setFrameBackground(SpriteBunFrame.BUN_BACK_EMPTY);
 
                 // Overwrites the screen-derived position with the frame's real world position, so
                 // link paths start from where the frame was actually placed.
@@ -862,7 +862,7 @@ public class BunTableController : MonoBehaviour {
         gameLogic.CheckTableBunFallRight();
     }
     public void CreatePetByStep() {
-        gameLogic.CreatPetByStep();
+        gameLogic.CreatePetByStep();
     }
 
     public void CheckTableBunLeft() {
@@ -1132,7 +1132,7 @@ public class BunTableController : MonoBehaviour {
 
     public void CheckTable() {
       
-        int count = LoadingController.runingBunCount;
+        int count = LoadingController.runningBunCount;
         // Board settle checks keep running while any tile is moving; once movement stops, awards
         // and combos are checked and the flag is cleared.
         if (count > 0) {
@@ -1160,7 +1160,7 @@ public class BunTableController : MonoBehaviour {
                     break;
             }
 
-            count = LoadingController.runingBunCount;
+            count = LoadingController.runningBunCount;
             if (count > 0) {
                 isDirty = true;
             } else {

@@ -232,7 +232,7 @@ public class CoinDbo
 	/// <summary>
 	/// 取得每日奖励，需要加上赢的奖励
 	/// </summary>
-	public int DadilyCoinReward()
+	public int DailyCoinReward()
 	{
 		string lastUseDay = PlayerPrefs.GetString(KEY_LAST_USE_DAY,string.Empty);
 		if (! lastUseDay.Equals(string.Empty))

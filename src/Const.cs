@@ -27,7 +27,7 @@ public sealed class Const
 	public const float TimeByMoveToPosition = 0.3f;
 	public const float TimeByMoveToScreen = 1.0f;
 	public const float TimeByRemoveBun = 0.3f;
-	public const float TimeEffectDestoryDelay = 1.0f;
+	public const float TimeEffectDestroyDelay = 1.0f;
 	public const float TimeHidden = 0.5f;
 	public const float TimePushMove = 1.0f;
 }

@@ -136,7 +136,7 @@ public class GameLevelController : MonoBehaviour {
 		{
 			if( goBtnMenu != null && LoadingController.gameStatus.playStatus == PlayStatus.Play)
 			{		
-				SyvolinHelper.CallAnimationOnClickWihtUIButton("Button_ShowMenu");	
+				SyvolinHelper.CallAnimationOnClickWithUIButton("Button_ShowMenu");	
 			}
 			
 		}
@@ -145,7 +145,7 @@ public class GameLevelController : MonoBehaviour {
 			
 			if( LoadingController.gameStatus.playStatus == PlayStatus.Play)
 			{		
-				SyvolinHelper.CallAnimationOnClickWihtUIButton("Button_ShowMenu");	
+				SyvolinHelper.CallAnimationOnClickWithUIButton("Button_ShowMenu");	
 			}	
 
 		}
@@ -155,7 +155,7 @@ public class GameLevelController : MonoBehaviour {
 		if(LoadingController.gameStatus.playStatus == PlayStatus.Die)
 		{
 			//检查步数，提示买步
-			if(LoadingController.runingBunCount == 0 || LoadingController.gameTarget.Rest == 0)
+			if(LoadingController.runningBunCount == 0 || LoadingController.gameTarget.Rest == 0)
 			{
 				OnGameOver();
 				LoadingController.gameStatus.playStatus = PlayStatus.Failed;
@@ -166,7 +166,7 @@ public class GameLevelController : MonoBehaviour {
 		if( LoadingController.gameStatus.playStatus == PlayStatus.Play)
 		{
 			//check play table
-			if(LoadingController.runingBunCount == 0 || LoadingController.gameTarget.Rest == 0)
+			if(LoadingController.runningBunCount == 0 || LoadingController.gameTarget.Rest == 0)
 			{
 				// A goal with Total - Rest > 0 still has pieces left to clear. An empty goal list
 				// counts as cleared.
@@ -226,7 +226,7 @@ public class GameLevelController : MonoBehaviour {
 		
 	}
 	
-	public void SetEnableFontCamera( bool isEnabled )
+	public void SetEnableFrontCamera( bool isEnabled )
 	{
 		GameObject cameraFrontLayer = GameObject.Find("Camera-UIRoot3D-Front");
 		if(null != cameraFrontLayer)
@@ -239,7 +239,7 @@ public class GameLevelController : MonoBehaviour {
 		}
 	}
 	
-	public bool GetFontCameraEnable()
+	public bool GetFrontCameraEnable()
 	{
 		GameObject cameraFrontLayer = GameObject.Find("Camera-UIRoot3D-Front");
 		if(null != cameraFrontLayer)
@@ -297,9 +297,9 @@ public class GameLevelController : MonoBehaviour {
 		LoadingController.gameStatus.playStatus = PlayStatus.Pause;
 		if( ! panelStageClear.activeSelf )
 		{
-			SetEnableFontCamera(true);
+			SetEnableFrontCamera(true);
 			SetEnableMenuButton(true);
-			SyvolinHelper.CallAnimationOnClickWihtUIButton("Button-StageClear_Show");
+			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-StageClear_Show");
 		}
 		
 		
@@ -464,7 +464,7 @@ public class GameLevelController : MonoBehaviour {
 	
 	public void OnGameTableLoaded()
 	{
-		SetEnableFontCamera(false);
+		SetEnableFrontCamera(false);
 		StartCoroutine(SetEnableMainButtonByDelay(true, 2.0f));
 	}
 	
@@ -546,14 +546,14 @@ public class GameLevelController : MonoBehaviour {
 	
 	public void OnPopupMenuHided()
 	{
-		SetEnableFontCamera(true);
+		SetEnableFrontCamera(true);
 		StartCoroutine(setShadeBackGround());
 	}
 
 	
 	public void OnPayForStepTipClosed()
 	{
-		SetEnableFontCamera(false);
+		SetEnableFrontCamera(false);
 		// Moving the tip panel far off-screen hides it without deactivating it.
 		panelStepTip.transform.position = new Vector3(-4000, 0, 831);
 		
@@ -579,9 +579,9 @@ public class GameLevelController : MonoBehaviour {
 		if( ! panelGameOver.activeSelf )
 		{
 			panelGameOver.transform.Find("DialogBox").transform.Find("TotalStarNumber").GetComponent<UILabel>().text = LoadingController.gameStatus.totalScore.ToString();
-			SetEnableFontCamera(true);
+			SetEnableFrontCamera(true);
 			SetEnableMenuButton(true);
-			SyvolinHelper.CallAnimationOnClickWihtUIButton("Button-GameOver_Show");
+			SyvolinHelper.CallAnimationOnClickWithUIButton("Button-GameOver_Show");
 		}
 		
 		LoadingController.currentGameCount ++;
@@ -706,7 +706,7 @@ public class GameLevelController : MonoBehaviour {
 		
 		// Counters are zeroed after StartGameTable, and gameOver is re-armed so the end dialogs
 		// can fire again.
-		LoadingController.runingBunCount = 0;
+		LoadingController.runningBunCount = 0;
 		LoadingController.curRowIndex = 0;
 		gameOver = true;
 		SetEnableMenuButton(true);

@@ -30,7 +30,7 @@ public class GameLogic
 				gameGrid[x, y] = new GridCell(x, y);
 			}
 		}
-		linkManager.Cbd = gameGrid;
+		linkManager.Grid = gameGrid;
 	}
 
 	public GridCell[,] GameGrid {
@@ -216,7 +216,7 @@ public class GameLogic
 	public List<GridCell> TipsShow()
 	{
 		List<GridCell> pair = FindLinkablePair();
-		if (pair.Count == 0 && LoadingController.runingBunCount == 0 && Cells(IsLinkable).Count > 0) {
+		if (pair.Count == 0 && LoadingController.runningBunCount == 0 && Cells(IsLinkable).Count > 0) {
 			RebuildTable();
 		}
 		return pair;
@@ -533,7 +533,7 @@ public class GameLogic
 	/// <summary>
 	/// 向下模式：宠物目标没有完成时，顶行出现一个宠物.
 	/// </summary>
-	public void CreatPetByStep()
+	public void CreatePetByStep()
 	{
 		int wanted = 0;
 		foreach (TargetValue tv in LoadingController.gameTarget.List) {

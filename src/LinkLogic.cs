@@ -12,7 +12,7 @@ public class LinkLogic
 	/// Indexed [column, row] in padded coordinates, so it must be at least Col by Row.
 	/// </summary>
 	private Vector3[,] boardPos;
-	private GridCell[,] cbd;
+	private GridCell[,] grid;
 	private GridCell[,] board;
 	/// <summary>
 	/// Row and Col are padded sizes: the tile grid's size plus 2 each. A tile with Bun.Col 0 and
@@ -34,12 +34,12 @@ public class LinkLogic
 		}
 	}
 		
-	public GridCell[,] Cbd {
+	public GridCell[,] Grid {
 		get {
-			return this.cbd;
+			return this.grid;
 		}
 		set {
-			cbd = value;
+			grid = value;
 		}
 	}
 
@@ -76,7 +76,7 @@ public class LinkLogic
 	/// </summary>
 	public List<Vector3> link (GridCell p1, GridCell p2)
 	{
-		// Rebuilt on every call so it reflects cbd as it is now; anything assigned through Board
+		// Rebuilt on every call so it reflects grid as it is now; anything assigned through Board
 		// is replaced.
 		board = new GridCell[Col, Row];
 
@@ -86,7 +86,7 @@ public class LinkLogic
 				if (j == 0 || j == (Row - 1) || i == 0 || i == (Col - 1)) {
 					board [i, j] = new GridCell (i, j);
 				} else {
-					board [i, j] = cbd [i - 1, j - 1];
+					board [i, j] = grid [i - 1, j - 1];
 				}
 			}
 		}

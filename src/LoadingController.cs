@@ -22,7 +22,7 @@ public class LoadingController : MonoBehaviour
 	
 
 	// 游戏对象，正在下落
-	public static int runingBunCount = 0;
+	public static int runningBunCount = 0;
 	
 	// 上一轮的行数
 	public static int maxRowIndex = 0;

@@ -117,10 +117,10 @@ public class SpriteBun : MonoBehaviour
 			BunState newState = this.bunStatus;
 			
 			if(oldState == BunState.Yes && newState != BunState.Yes) {
-				LoadingController.runingBunCount = LoadingController.runingBunCount + 1; 
+				LoadingController.runningBunCount = LoadingController.runningBunCount + 1; 
 			}
 			if(oldState != BunState.Born && oldState != BunState.Yes && newState == BunState.Yes) {
-				LoadingController.runingBunCount = LoadingController.runingBunCount - 1; 
+				LoadingController.runningBunCount = LoadingController.runningBunCount - 1; 
 			}
 		}
 	}
@@ -538,7 +538,7 @@ public class SpriteBun : MonoBehaviour
 
 			case BunEffect.Bombo_T_Shape:
 			case  BunEffect.Bombo_Five:
-				this.UpdateRoateBackAnim();
+				this.UpdateRotateBackAnim();
 				break;
 
 			default:
@@ -1132,7 +1132,7 @@ public class SpriteBun : MonoBehaviour
     effectCopy.SetActive(true);
     // Effect instances are destroyed after a fixed delay, so each call leaves no extra object
     // behind.
-    Destroy(effectCopy, Const.TimeEffectDestoryDelay);
+    Destroy(effectCopy, Const.TimeEffectDestroyDelay);
 
     Hashtable ht = new Hashtable();
     ht.Add("Time", time);
@@ -1164,7 +1164,7 @@ public class SpriteBun : MonoBehaviour
     effectCopy.transform.position += effectOffset;
     effectCopy.transform.localScale = effectScale;
     effectCopy.SetActive(true);
-    Destroy(effectCopy, Const.TimeEffectDestoryDelay);
+    Destroy(effectCopy, Const.TimeEffectDestroyDelay);
 	}
 
   /// <summary>
@@ -1326,7 +1326,7 @@ public class SpriteBun : MonoBehaviour
   public void SetBackAnimActive(bool active) {
   }
 
-  public void UpdateRoateBackAnim() {
+  public void UpdateRotateBackAnim() {
     this.BunBackAnim.gameObject.transform.Rotate(Vector3.forward * Time.deltaTime * 20f, 0);
   }
 

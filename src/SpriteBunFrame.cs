@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class SpriteBunFrame : MonoBehaviour
 {
-	public const string BUN_BAKC_EMPTY = "bun_back_empty";
+	public const string BUN_BACK_EMPTY = "bun_back_empty";
 
-	private string imageName = BUN_BAKC_EMPTY;
+	private string imageName = BUN_BACK_EMPTY;
 	private BunFrameState state = BunFrameState.Empty;
 
 	public string ImageName
@@ -40,8 +40,8 @@ public class SpriteBunFrame : MonoBehaviour
 
 	public void RemoveBack()
 	{
-		this.imageName = BUN_BAKC_EMPTY;
+		this.imageName = BUN_BACK_EMPTY;
 		this.state = BunFrameState.Empty;
-		setFrameBackground(BUN_BAKC_EMPTY);
+		setFrameBackground(BUN_BACK_EMPTY);
 	}
 }

@@ -72,7 +72,7 @@ public static class Game
 			}
 		}
 		LinkLogic link = new LinkLogic();
-		link.Cbd = grid;
+		link.Grid = grid;
 		link.Col = Const.MAX_COLS_COUNT + 2;
 		link.Row = Const.MAX_ROWS_COUNT + 2;
 		link.BoardPos = new Vector3[link.Col, link.Row];

@@ -30,7 +30,7 @@ public class RuleTests : GameTest
 		foreach (GridCell c in Game.Cells()) {
 			grid[c.x, c.y] = c;
 		}
-		link.Cbd = grid;
+		link.Grid = grid;
 		link.Col = Const.MAX_COLS_COUNT + 2;
 		link.Row = Const.MAX_ROWS_COUNT + 2;
 		link.BoardPos = new Vector3[link.Col, link.Row];
