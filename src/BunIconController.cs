@@ -130,7 +130,7 @@ public class BunIconController : MonoBehaviour
 		
 		if ( 0 == imageType ) {
 			// Type maps to a letter: type 0 gives "bun-A", type 2 gives "bun-C".
-			spriteFace.spriteName = "bun-" + (char)((int)'A' + bunType);
+			spriteFace.spriteName = "bun-" + (char)('A' + bunType);
 	
 			//type에 따른 expression설정
 			switch ( t ){
@@ -213,6 +213,6 @@ public class BunIconController : MonoBehaviour
 		}
 		
 		// Expression 3 yields sprite "expression-D-0".
-		spriteExpr.spriteName = "expression-" + (char)((int)'A' + t) + "-0";
+		spriteExpr.spriteName = "expression-" + (char)('A' + t) + "-0";
 	}
 }

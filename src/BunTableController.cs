@@ -386,7 +386,7 @@ public class BunTableController : MonoBehaviour {
                 bun.Row = j;
                 bun.Type = gameLogic.GameGrid[i, j].Type;
                 bun.Status = BunState.Born;
-                gameLogic.GameGrid[i, j].Bun = (SpriteBun)bun;
+                gameLogic.GameGrid[i, j].Bun = bun;
                 gameLogic.GameGrid[i, j].Bun.transform.localScale = normalScaleVector3;
 
                 // Only tiles with a non-zero Set that are not locked can receive a temporary
@@ -510,7 +510,7 @@ public class BunTableController : MonoBehaviour {
         SpriteBun bun = goPush.GetComponent<SpriteBun>();
         bun.Status = BunState.Moving;
         bun.Type = new TypeSet(BunEffect.Push, BunType.Other, BunAction.Locked, 0);
-        tk2dSprite tk2dsSprite = bun.GetComponent<tk2dSprite>() as tk2dSprite;
+        tk2dSprite tk2dsSprite = bun.GetComponent<tk2dSprite>();
         tk2dsSprite.SwitchCollectionAndSprite(tk2dsSprite.collection,
                   tk2dsSprite.GetSpriteIdByName("push_move_left"));
 
@@ -547,7 +547,7 @@ public class BunTableController : MonoBehaviour {
         SpriteBun bun = goPush.GetComponent<SpriteBun>();
         bun.Status = BunState.Moving;
         bun.Type = new TypeSet(BunEffect.Push, BunType.Other, BunAction.Locked, 0);
-        tk2dSprite tk2dsSprite = bun.GetComponent<tk2dSprite>() as tk2dSprite;
+        tk2dSprite tk2dsSprite = bun.GetComponent<tk2dSprite>();
         tk2dsSprite.SwitchCollectionAndSprite(tk2dsSprite.collection,
                   tk2dsSprite.GetSpriteIdByName("push_move_right"));
         bun.transform.position = go.transform.position;
@@ -690,7 +690,7 @@ public class BunTableController : MonoBehaviour {
         go.transform.localPosition = new Vector3(tPosition.x + 16, tPosition.y - 16, tPosition.z);
         go.transform.localScale = normalScaleVector3 / 2;
 
-        tk2dSprite tk2dsSprite = go.GetComponent<tk2dSprite>() as tk2dSprite;
+        tk2dSprite tk2dsSprite = go.GetComponent<tk2dSprite>();
         tk2dsSprite.SwitchCollectionAndSprite(tk2dsSprite.collection,
                   tk2dsSprite.GetSpriteIdByName("wrong_hit"));
         // The alpha is set just under full so that the fade starts from a visible colour.

@@ -450,7 +450,7 @@ public class SpriteBun : MonoBehaviour
 
 			Vector3 offset = new Vector3(0f,0f,-5f);
 			Vector3 scale = new Vector3(20f,20f,20f);
-      GameObject mask = (GameObject) Resources.Load("mask ball 17") as GameObject;
+      GameObject mask = Resources.Load("mask ball 17") as GameObject;
       GameObject effect = (GameObject) Instantiate(mask);
       effect.transform.position = fromPosition;
 			effect.transform.position += offset;
@@ -472,7 +472,7 @@ public class SpriteBun : MonoBehaviour
         Vector3 fromPosition2 = fromCell2.Bun.transform.position;
         Vector3 toPosition2 = toCell2.Bun.transform.position;
 				
-        GameObject mask2 = (GameObject) Resources.Load("mask ball 17") as GameObject;
+        GameObject mask2 = Resources.Load("mask ball 17") as GameObject;
         GameObject effect2 = (GameObject) Instantiate(mask2);
         effect2.transform.position = fromPosition2;
 				effect2.transform.position += offset;
@@ -579,7 +579,7 @@ public class SpriteBun : MonoBehaviour
 					effectOffset += new Vector3(0f, 0f, -5f);
 					effectScale = new Vector3(4f, 4f, 4f);
 					string effectName = "Explosion_Snow";
-					GameObject effectPrefab = (GameObject) Resources.Load(effectName) as GameObject;
+					GameObject effectPrefab = Resources.Load(effectName) as GameObject;
 					GameObject effectCopy = (GameObject) Instantiate(effectPrefab);
 					effectCopy.transform.position = this.transform.position;
 					effectCopy.transform.position += effectOffset;
@@ -602,7 +602,7 @@ public class SpriteBun : MonoBehaviour
         effectOffset += new Vector3(0f, 0f, -5f);
         effectScale = new Vector3(4f, 4f, 4f);
         string effectName = "Explosion_Snow";
-        GameObject effectPrefab = (GameObject) Resources.Load(effectName) as GameObject;
+        GameObject effectPrefab = Resources.Load(effectName) as GameObject;
         GameObject effectCopy = (GameObject) Instantiate(effectPrefab);
         effectCopy.transform.position = this.transform.position;
         effectCopy.transform.position += effectOffset;
@@ -1124,7 +1124,7 @@ public class SpriteBun : MonoBehaviour
 	    default:
 			break;
 		}
-    GameObject effectPrefab = (GameObject) Resources.Load(effectName) as GameObject;
+    GameObject effectPrefab = Resources.Load(effectName) as GameObject;
     GameObject effectCopy = (GameObject) Instantiate(effectPrefab);
     effectCopy.transform.position = fromPosition;
     effectCopy.transform.position += effectOffset;
@@ -1158,7 +1158,7 @@ public class SpriteBun : MonoBehaviour
     Vector3 effectOffset = new Vector3(0f, 0f, -2f);
     Vector3 effectScale = this.transform.localScale * 1.6f;
 		
-    GameObject effectPrefab = (GameObject) Resources.Load(effectName) as GameObject;
+    GameObject effectPrefab = Resources.Load(effectName) as GameObject;
     GameObject effectCopy = (GameObject) Instantiate(effectPrefab);
     effectCopy.transform.position = fromPosition;
     effectCopy.transform.position += effectOffset;

@@ -28,7 +28,7 @@ public sealed class SyvolinHelper
 	/// </summary>
 	public static ScreenAspectRatio GetScreenAspectRatio()
 	{
-		float ar = (float)Screen.height / (float)Screen.width;
+		float ar = (float)Screen.height / Screen.width;
 
 		// 1.777778.
 		if ((ar > 1.77f) && (ar < 1.8f))
