@@ -103,8 +103,6 @@ public class BunLabelBarController : MonoBehaviour {
             label.text = "+" + score;
         }
 
-        Vector3 startPos = go.transform.localPosition;
-        
         go.Init();
         iTween.Stop(go);
 

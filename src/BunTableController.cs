@@ -500,7 +500,7 @@ public class BunTableController : MonoBehaviour {
             // Walls survive the sweep and score nothing; every other cleared cell scores one
             // through GetScoreLogic.
             if (cell.Type.Effect != BunEffect.Wall) {
-                cell.Bun.Status = (cell.Bun.Status = BunState.Die);
+                cell.Bun.Status = BunState.Die;
                 this.GetScoreLogic(1, false);
             }            
         }
@@ -969,7 +969,6 @@ public class BunTableController : MonoBehaviour {
         }
 
         RaycastHit hit;
-        hit = new RaycastHit();
         Ray ray = GameLevelController.Instance.GameCamera.ScreenPointToRay(pos);
         if (Physics.Raycast(ray, out hit, float.PositiveInfinity, GameLevelController.Instance.GameCamera.cullingMask)) {
             SpriteBun bun = hit.transform.GetComponent<SpriteBun>();
@@ -987,7 +986,6 @@ public class BunTableController : MonoBehaviour {
             return;
         }
         SpriteBun bun = go.GetComponent<SpriteBun>();
-        SpriteBunFrame frame = go.GetComponent<SpriteBunFrame>();
         if (null != bun) {
             bun.Status = BunState.Empty;
             bun.Type = new TypeSet(BunEffect.Bun, BunType.Empty, BunAction.Move, 0);            
@@ -1082,7 +1080,6 @@ public class BunTableController : MonoBehaviour {
                 if (isHit) {
                     LoadingController.comboNumber++;
                 }
-                int curStepCount = LoadingController.gameTarget.Total - LoadingController.gameTarget.Rest;
                 // The per-tile score is ulong, so delCount is cast before the multiply.
                 LoadingController.gameStatus.totalScore = LoadingController.gameStatus.totalScore + LoadingController.bunScore * (ulong)delCount;
                 BunTableController.Instance.SetGameTarget(BunEffect.Score, (int)LoadingController.bunScore * delCount);

@@ -318,11 +318,10 @@ public class GameLevelController : MonoBehaviour {
 		
 		//Show Hight Score
 		
-		ulong nowscore = 0;
 		ulong tHighScore = LoadingController.gameStatus.totalScore;
 		// Scores are stored as strings so they hold the full ulong range. ulong.Parse throws if
 		// the stored text is not a plain non-negative number.
-		nowscore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOP_SCORE, "0"));
+		ulong nowscore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOP_SCORE, "0"));
 		
 		if(tHighScore > nowscore)
 		{
@@ -387,13 +386,13 @@ public class GameLevelController : MonoBehaviour {
 			GameObject  prefab3 = Resources.Load("ring 19") as GameObject;
 			GameObject efA3 = (GameObject)Instantiate(prefab3);
 			efA3.transform.position = secondStar.transform.position;
-			efA3.transform.position = efA3.transform.position + new UnityEngine.Vector3(0, -0.08f,3.017743f - secondStar.transform.position.z  - 0 );
+			efA3.transform.position = efA3.transform.position + new UnityEngine.Vector3(0, -0.08f,3.017743f - secondStar.transform.position.z);
 			efA3.SetActive(true);
 			
 			GameObject  prefab4 = Resources.Load("Explosion 15") as GameObject;
 			GameObject efA4 = (GameObject)Instantiate(prefab4);
 			efA4.transform.position = secondStar.transform.position;
-			efA4.transform.position = efA4.transform.position + new UnityEngine.Vector3(0, -0.08f,3.017743f - secondStar.transform.position.z - 0 );
+			efA4.transform.position = efA4.transform.position + new UnityEngine.Vector3(0, -0.08f,3.017743f - secondStar.transform.position.z);
 			efA4.SetActive(true);
 		}
 		else if(LoadingController.gameStatus.stars == 3)
@@ -416,13 +415,13 @@ public class GameLevelController : MonoBehaviour {
 			GameObject  prefab3 = Resources.Load("ring 19") as GameObject;
 			GameObject efA3 = (GameObject)Instantiate(prefab3);
 			efA3.transform.position = secondStar.transform.position;
-			efA3.transform.position = efA3.transform.position + new UnityEngine.Vector3(0, -0.08f,1.017743f - secondStar.transform.position.z - 0 );
+			efA3.transform.position = efA3.transform.position + new UnityEngine.Vector3(0, -0.08f,1.017743f - secondStar.transform.position.z);
 			efA3.SetActive(true);
 			
 			GameObject  prefab4 = Resources.Load("Explosion 15") as GameObject;
 			GameObject efA4 = (GameObject)Instantiate(prefab4);
 			efA4.transform.position = secondStar.transform.position;
-			efA4.transform.position = efA4.transform.position + new UnityEngine.Vector3(0, -0.08f,1.017743f - secondStar.transform.position.z - 0 );
+			efA4.transform.position = efA4.transform.position + new UnityEngine.Vector3(0, -0.08f,1.017743f - secondStar.transform.position.z);
 			efA4.SetActive(true);
 			
 			yield return new WaitForSeconds(0.85f);
@@ -594,9 +593,8 @@ public class GameLevelController : MonoBehaviour {
 		
 		//Show Hight Score
 		
-		ulong nowscore = 0;
 		ulong tHighScore = LoadingController.gameStatus.totalScore;
-		nowscore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOP_SCORE, "0"));
+		ulong nowscore = ulong.Parse(PlayerPrefs.GetString(Const.KEY_TOP_SCORE, "0"));
 		
 		if(tHighScore > nowscore)
 		{
@@ -851,38 +849,31 @@ public class GameLevelController : MonoBehaviour {
 		{
 			
 		case ScreenAspectRatio.AR_16_10_1920x1200:
-			string temp = "Android " + "16:10" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			fov2d = 63.25f;
 			posz = -30.6f;
 			
 			break;
 			
 		case ScreenAspectRatio.AR_16_9_1024x600:
-			string temp1 = "Android " + "1024x600" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			fov2d = 66.5f;
 			posz = -62.0f;
 			break;
 		
 		case ScreenAspectRatio.AR_16_9_854x480_960x540_1280x720_1920x1080_1024x576:
-			string temp2 = "Android " + "16:9" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			
 			fov2d = 68.8f;
 			posz = -84.0f;
 			break;
 		
 		case ScreenAspectRatio.AR_3_2_480x320_960x640:
-			string temp3 = "Android " + "3:2" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			break;
 		case ScreenAspectRatio.AR_4_3_640x480_1024x768:
-			string temp4 = "Android " + "4:3" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			break;
 		
 		case ScreenAspectRatio.AR_5_4_1280x1024:
-			string temp5 = "Android " + "5:4" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			break;
 		
 		case ScreenAspectRatio.AR_5_3_800x480:
-			string temp6 = "Android " + "5:3" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			fov2d = 65.4f;
 			posz = -52.0f;
 			break;
@@ -891,7 +882,6 @@ public class GameLevelController : MonoBehaviour {
 		case ScreenAspectRatio.AR_Unknown:
 		default:
 			
-			string temp0 = "Android " + "Unknown" + " W=" + Screen.width.ToString() + " H=" + Screen.height.ToString();
 			break;
 		}
 		

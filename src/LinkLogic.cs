@@ -103,8 +103,7 @@ public class LinkLogic
 		// Tries no turn, then one turn (two corners), then two turns, and returns the first path
 		// found, so the shorter routes win.
 		if (p1.Bun.Type.Set == p2.Bun.Type.Set) {
-			List<Vector3> tem = new List<Vector3> ();
-			tem = linkDirect (p1, p2);
+			List<Vector3> tem = linkDirect (p1, p2);
 			if (tem != null) {
 				Debug.Log ("Link 1");
 				list.Add (BoardPos [p1.Bun.Col + 1, p1.Bun.Row + 1]);

@@ -35,16 +35,8 @@ public class MainMenuController : MonoBehaviour
 
     void Awake()
     {
-        ulong[] ary = new ulong[20];
-        for (ulong i = 0; i < 20; i++)
-        {
-            ary[i] = i + 1;
-        }
-
         // Caps the frame rate at 60 per second.
         Application.targetFrameRate = 60;
-		
-		Vector3 position = mainButtonGroup.transform.FindChild("ButtonPlay").gameObject.transform.position;
     }
 	
     // Use this for initialization

@@ -1288,7 +1288,6 @@ public class SpriteBun : MonoBehaviour
     if (imageName == null) {
       tkSprite.color = new Color(255f, 255f, 255f, 0f);
     } else {
-      Vector3 faceOffSet = this.gameObject.transform.position;
       tkSprite.SwitchCollectionAndSprite(tkSprite.collection, tkSprite.GetSpriteIdByName(imageName));
       tkSprite.color = new Color(255f, 255f, 255f, 254f);
     }
