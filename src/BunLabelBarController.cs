@@ -268,12 +268,12 @@ public class BunLabelBarController : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// Waits 0.08 s per segment, capped at about 0.4 s for more than five, then scores and marks
+	/// Waits 0.08 s per segment, capped at 0.4 s for more than five, then scores and marks
 	/// both tiles linked.
 	/// </summary>
 	public IEnumerator ClearBun(SpriteBun from, SpriteBun to, List<GameObject> lineObject){
 		if(lineObject.Count>5)
-			yield return new WaitForSeconds(0.39999998f);
+			yield return new WaitForSeconds(0.4f);
 		else
 			yield return new WaitForSeconds(lineObject.Count*0.08f);
 		

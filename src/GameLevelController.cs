@@ -80,13 +80,12 @@ public class GameLevelController : MonoBehaviour {
 			_instance = this;
 		}
 		
-		for(int i=0 ;i<7 ;i++){
+		for(int i=0 ;i<gsItems.Length ;i++){
 			
 			//stone size
 			gsItems[i].gridWidth = ( normalScreenWidth - normalBoardWidth * 2 ) / gsItems[i].columns;
-			// Any edit to gsItems must keep exactly seven entries, because this loop runs a fixed
-			// seven times. Each grid width is the screen width minus a border on both sides, split
-			// across the columns. For example, with 640 and 5 and 7 columns, (640 - 10) / 7 = 90.
+			// Each grid width is the screen width minus a border on both sides, split across the
+			// columns. For example, with 640 and 5 and 7 columns, (640 - 10) / 7 = 90.
 			gsItems[i].bunScale = gsItems[i].gridWidth / normalBunWidth;
 			Debug.Log((i+1) + "> GridWidth" + gsItems[i].gridWidth + ",BunScale:" + gsItems[i].bunScale);
 		}
@@ -496,7 +495,7 @@ public class GameLevelController : MonoBehaviour {
 	{	
 		// The step offer opens at most once before a purchase or refusal resets it, and only with
 		// at least 100 coins. Otherwise the status becomes Die, and Update then ends the game.
-		if(isBuyStep == false && dbo.CoinNum() >= 100)
+		if(isBuyStep == false && dbo.CoinNum() >= CoinDbo.PRICE_TOOL_STEP)
 		{
 			shadeBackGround.enabled = true;
 			LoadingController.gameStatus.playStatus = PlayStatus.Pause;
@@ -520,7 +519,7 @@ public class GameLevelController : MonoBehaviour {
 	//买步.
 	public void OnBuyStep()
 	{
-		if(dbo.ConsumeCoin(100) == true)
+		if(dbo.ConsumeCoin(CoinDbo.PRICE_TOOL_STEP) == true)
 		{
 			Animation panelStepTipAni = panelStepTip.GetComponent<Animation>();
 			// Negating the clip speed makes the next Play run the show animation backwards, which
