@@ -71,11 +71,7 @@ public static class Game
 				idle.Add(c);
 			}
 		}
-		LinkLogic link = new LinkLogic();
-		link.Grid = grid;
-		link.Col = Const.MAX_COLS_COUNT + 2;
-		link.Row = Const.MAX_ROWS_COUNT + 2;
-		link.BoardPos = new Vector3[link.Col, link.Row];
+		LinkLogic link = BoardLink(grid);
 		GridCell[] any = null;
 		foreach (GridCell a in idle) {
 			foreach (GridCell b in idle) {
@@ -88,6 +84,17 @@ public static class Game
 			}
 		}
 		return any;
+	}
+
+	/// <summary>A LinkLogic over grid, sized as the game sizes its own.</summary>
+	public static LinkLogic BoardLink(GridCell[,] grid)
+	{
+		LinkLogic link = new LinkLogic();
+		link.Grid = grid;
+		link.Col = Const.MAX_COLS_COUNT + 2;
+		link.Row = Const.MAX_ROWS_COUNT + 2;
+		link.BoardPos = new Vector3[link.Col, link.Row];
+		return link;
 	}
 
 	public static List<GridCell> Cells()

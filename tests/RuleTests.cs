@@ -25,16 +25,11 @@ public class RuleTests : GameTest
 
 	static List<Vector3> Link(int x1, int y1, int x2, int y2)
 	{
-		LinkLogic link = new LinkLogic();
 		GridCell[,] grid = new GridCell[Const.MAX_COLS_COUNT, Const.MAX_ROWS_COUNT];
 		foreach (GridCell c in Game.Cells()) {
 			grid[c.x, c.y] = c;
 		}
-		link.Grid = grid;
-		link.Col = Const.MAX_COLS_COUNT + 2;
-		link.Row = Const.MAX_ROWS_COUNT + 2;
-		link.BoardPos = new Vector3[link.Col, link.Row];
-		return link.link(Game.Cell(x1, y1), Game.Cell(x2, y2));
+		return Game.BoardLink(grid).link(Game.Cell(x1, y1), Game.Cell(x2, y2));
 	}
 
 	[Fact]
