@@ -147,6 +147,13 @@ public class GameLogic
 		foreach (TypeSet t in specials) {
 			if (t.Set == BunType.Other || t.Effect == BunEffect.Mud || t.Effect == BunEffect.Colour) {
 				BunType set = t.Set == BunType.Other ? BunType.Other : RandomColour();
+				// A pet starts above the bottom row: it flies to the target only when it falls there.
+				if (t.Effect == BunEffect.Pet) {
+					int above = cells.FindIndex(index, c => c.y > 0);
+					GridCell cell = cells[above];
+					cells[above] = cells[index];
+					cells[index] = cell;
+				}
 				cells[index++].Type = new TypeSet(t.Effect, set, t.Action, t.Count);
 			}
 		}

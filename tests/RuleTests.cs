@@ -249,10 +249,17 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
-	public void PetsFallToTheBottomAndFlyToTheTarget()
+	public void PetsStartAboveTheBottomFallToItAndFlyToTheTarget()
 	{
 		Game.Start();
 		Game.PlayLevel(8);
+		// Started over, level 9 would soon put its pet on the bottom row, where it never falls.
+		for (int i = 0; i < 20; i++) {
+			Assert.NotEqual(0, Game.Cells().Single(c => c.Type.Effect == BunEffect.Pet).y);
+			Assert.True(Player.Click("Button_ShowMenu"));
+			Assert.True(Player.Click("ButtonMenuRetry"));
+			Player.Wait(2f);
+		}
 		Board((0, 0, BunType.Red, BunEffect.Bun), (2, 0, BunType.Red, BunEffect.Bun));
 		Game.Cell(1, 7).Bun.Type = new TypeSet(BunEffect.Pet, BunType.Other, BunAction.Move, 0);
 		Player.Tap(0, 0);
